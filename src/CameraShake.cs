@@ -26,8 +26,8 @@ public class CameraShake : MonoBehaviour
             yield return null;
         }
 
-        // Restores the saved position once time runs out, so overlapping shakes can finish
-        // off-centre.
-        transform.localPosition = originalPos;
+        // Puts the camera back at rest, (0, 0, z), around which it shakes, once time runs out, so
+        // overlapping shakes finish centred too.
+        transform.localPosition = new Vector3(0, 0, originalPos.z);
     }
 }

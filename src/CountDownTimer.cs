@@ -30,13 +30,11 @@ public class CountDownTimer : MonoBehaviour
     void Update()
     {
         currentTime += 1f * Time.deltaTime;
-
-        // Rounds to hundredths so the score reads like 12.34 seconds.
-        currentTime = Mathf.Round(currentTime * 100.0f) / 100.0f;
         
         if(cTime == true)
         {
-            finalTime = currentTime;
+            // Rounds to hundredths so the score reads like 12.34 seconds.
+            finalTime = Mathf.Round(currentTime * 100.0f) / 100.0f;
         }
         finalText.text = "Score: " + finalTime + " Seconds";
 

@@ -26,7 +26,7 @@ public class Rocket : MonoBehaviour
             Destroy(obje);
             return;
         }
-        if(rocketB = true)
+        if(rocketB == true)
         {
             StartCoroutine(RocketMM());
             rocketB = false;
