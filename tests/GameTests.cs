@@ -29,6 +29,7 @@ public class GameTests
 
     static string Text(GameObject o) => o.GetComponent<Text>().text;
 
+    // The text half a second into each of the next seconds.
     static string Texts(GameObject o, int seconds) => string.Concat(Enumerable.Range(0, seconds).Select(i => { Run(i == 0 ? 0.5f : 1); return Text(o); }));
 
     static GameObject[] Rockets() => Engine.Objects.Where(o => o.GetComponent<Rocket>() != null).ToArray();
