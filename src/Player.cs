@@ -50,18 +50,18 @@ public class Player : MonoBehaviour
     {
         float ek = 0.01f;
 
-        playerTX = playerT.transform.position.x;
-        playerTY = playerT.transform.position.y;
+        playerTX = playerT.position.x;
+        playerTY = playerT.position.y;
 
         // Uses the angle PlayerRot computes so the sprite stands upright on the body's surface.
         transform.eulerAngles = new Vector3(0,0, playerRotation.finalZ);
 
-        txx = playerT.transform.position.x;
+        txx = playerT.position.x;
         // Gravity is the negated position, so it points at the origin and grows with distance; at
         // (3, -4) it is (-3, 4).
         tx = -txx;
 
-        tyy = playerT.transform.position.y;
+        tyy = playerT.position.y;
         ty = -tyy;
 
         Physics2D.gravity = new Vector3(tx,ty);
@@ -83,7 +83,7 @@ public class Player : MonoBehaviour
         if (isGrounded == true && canRunParticle == true)
         {
             canRunParticle = false;
-            Dust.GetComponent<ParticleSystem>().Play();
+            Dust.Play();
             StartCoroutine(cameraShake.Shake(1f, 0.02f));
         }
         if(isGrounded == false)
@@ -110,7 +110,7 @@ public class Player : MonoBehaviour
         isFacingLeft = false;
 
         StartCoroutine(cameraShake.Shake(.2f, .6f));
-        Dust.GetComponent<ParticleSystem>().Play();
+        Dust.Play();
     }
     public void LEFT()
     {
@@ -123,6 +123,6 @@ public class Player : MonoBehaviour
 
         
         StartCoroutine(cameraShake.Shake(.2f, .6f));
-        Dust.GetComponent<ParticleSystem>().Play();
+        Dust.Play();
     }
 }

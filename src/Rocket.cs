@@ -16,12 +16,12 @@ public class Rocket : MonoBehaviour
     void FixedUpdate()
     {
         // Hides the rocket once it passes x = 0.
-        if(rocket.transform.position.x >= 0)
+        if(rocket.position.x >= 0)
         {
             obje.SetActive(false);
         }
         // Any x of -10 or more destroys the rocket, so that also covers the x >= 0 case above.
-        if(rocket.transform.position.x >= -10)
+        if(rocket.position.x >= -10)
         {
             Destroy(obje);
             return;
@@ -36,7 +36,7 @@ public class Rocket : MonoBehaviour
     {
         // Only hits at x <= -47.5 count; deactivating BOOL is what CountDownTimer treats as game
         // over.
-        if (rocket.transform.position.x <= -47.5)
+        if (rocket.position.x <= -47.5)
         {
 
             Debug.Log("wORKING");
