@@ -29,7 +29,7 @@ public class CountDownTimer : MonoBehaviour
     }
     void Update()
     {
-        currentTime += 1f * Time.deltaTime;
+        currentTime += Time.deltaTime;
         
         if(cTime == true)
         {

@@ -32,10 +32,8 @@ public class Player : MonoBehaviour
     public PlayerRot playerRotation;
 
     public float tx;
-    float txx;
 
     public float ty;
-    float tyy;
 
 
     void Start()
@@ -56,13 +54,11 @@ public class Player : MonoBehaviour
         // Uses the angle PlayerRot computes so the sprite stands upright on the body's surface.
         transform.eulerAngles = new Vector3(0,0, playerRotation.finalZ);
 
-        txx = playerT.position.x;
         // Gravity is the negated position, so it points at the origin and grows with distance; at
         // (3, -4) it is (-3, 4).
-        tx = -txx;
+        tx = -playerT.position.x;
 
-        tyy = playerT.position.y;
-        ty = -tyy;
+        ty = -playerT.position.y;
 
         Physics2D.gravity = new Vector3(tx,ty);
 
