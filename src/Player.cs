@@ -46,7 +46,7 @@ public class Player : MonoBehaviour
 
     void Update()
     {
-        float ek = 0.01f;
+        float extraHeight = 0.01f;
 
         playerTX = playerT.position.x;
         playerTY = playerT.position.y;
@@ -63,10 +63,10 @@ public class Player : MonoBehaviour
         Physics2D.gravity = new Vector3(tx,ty);
 
         // Casts down from the collider's centre and both bounds corners, reaching just past the
-        // bottom by ek; any hit counts as grounded.
-        if (Physics2D.Raycast(circleCollider.bounds.center, Vector2.down, circleCollider.bounds.extents.y + ek, groundLayer) ||
-            Physics2D.Raycast(circleCollider.bounds.min, Vector2.down, circleCollider.bounds.extents.y + ek, groundLayer)||
-            Physics2D.Raycast(circleCollider.bounds.max, Vector2.down, circleCollider.bounds.extents.y + ek, groundLayer))
+        // bottom by extraHeight; any hit counts as grounded.
+        if (Physics2D.Raycast(circleCollider.bounds.center, Vector2.down, circleCollider.bounds.extents.y + extraHeight, groundLayer) ||
+            Physics2D.Raycast(circleCollider.bounds.min, Vector2.down, circleCollider.bounds.extents.y + extraHeight, groundLayer)||
+            Physics2D.Raycast(circleCollider.bounds.max, Vector2.down, circleCollider.bounds.extents.y + extraHeight, groundLayer))
             {
             isGrounded = true;
         }
