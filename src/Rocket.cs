@@ -6,7 +6,7 @@ public class Rocket : MonoBehaviour
 {
     public Transform rocket;
     public GameObject obje;
-    bool rocketB = true;
+    bool canStartMoving = true;
 
     GameObject BOOL;
     void Start()
@@ -26,10 +26,10 @@ public class Rocket : MonoBehaviour
             Destroy(obje);
             return;
         }
-        if(rocketB == true)
+        if(canStartMoving == true)
         {
-            StartCoroutine(RocketMM());
-            rocketB = false;
+            StartCoroutine(MoveAfterDelay());
+            canStartMoving = false;
         }
     }
     private void OnTriggerEnter2D(Collider2D other)
@@ -44,7 +44,7 @@ public class Rocket : MonoBehaviour
             BOOL.SetActive(false);
         }
     }
-    public IEnumerator RocketM()
+    public IEnumerator Move()
     {
         while (true)
         {
@@ -54,10 +54,10 @@ public class Rocket : MonoBehaviour
             transform.Translate(0,1,0);
         }
     }
-    public IEnumerator RocketMM()
+    public IEnumerator MoveAfterDelay()
     {
         yield return new WaitForSeconds(.2f);
-        StartCoroutine(RocketM());
+        StartCoroutine(Move());
     }
 
 }
