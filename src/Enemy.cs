@@ -20,7 +20,7 @@ public class Enemy : MonoBehaviour
     void Start()
     {
       
-        StartCoroutine(StartS());
+        StartCoroutine(StartCountdown());
         
     }
 
@@ -49,7 +49,7 @@ public class Enemy : MonoBehaviour
         isRocket = false;
         StartCoroutine(Shoot());
     }
-    public IEnumerator StartS()
+    public IEnumerator StartCountdown()
     {
         ScoreText.text = "5";
         yield return new WaitForSeconds(1);

@@ -17,10 +17,10 @@ public class STimer : MonoBehaviour
         if(OB.activeInHierarchy == true && !countdownStarted)
         {
             countdownStarted = true;
-            StartCoroutine(STimers());
+            StartCoroutine(RespawnCountdown());
         }
     }
-    public IEnumerator STimers()
+    public IEnumerator RespawnCountdown()
     {
         SSTimer.text = "8";
         yield return new WaitForSeconds(1);
