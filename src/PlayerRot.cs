@@ -22,7 +22,7 @@ public class PlayerRot : MonoBehaviour
         eulerAngX = prr;
 
         // Assigns pr too, so pr gets 180 added before the next line overwrites it.
-        prr = pr -= -180;
+        prr = pr += 180;
 
         pr = -transform.localEulerAngles.x;
 
