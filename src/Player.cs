@@ -56,9 +56,9 @@ public class Player : MonoBehaviour
 
         // Gravity is the negated position, so it points at the origin and grows with distance; at
         // (3, -4) it is (-3, 4).
-        tx = -playerT.position.x;
+        tx = -playerTX;
 
-        ty = -playerT.position.y;
+        ty = -playerTY;
 
         Physics2D.gravity = new Vector3(tx,ty);
 
